@@ -8,7 +8,7 @@ using Xunit;
 
 public class BowlingTests
 {
-    public static void Near(Vector3 expected, Vector3 actual)
+    internal static void Near(Vector3 expected, Vector3 actual)
     {
         Vector3 d = expected - actual;
         Assert.True(d.x * d.x + d.y * d.y + d.z * d.z < 1e-8, "expected " + expected + ", was " + actual);
