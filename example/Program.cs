@@ -23,7 +23,7 @@ public static class Program
     public static void Main()
     {
         Load("Bowling");
-        Show("Bowling loaded", "score " + Bowling.Score.text + ", " + Bowling.Standing());
+        Show("Bowling loaded", "rig at " + Bowling.Rig.transform.position + ", score " + Bowling.Score.text + ", " + Bowling.Standing());
         Bowling.Throw(0, 1, 2, 4);
         Bowling.Play(1.5f);
         Show("ball and pins 0, 1, 2, 4 in the pit", "score " + Bowling.Score.text + ", pinsetter at " + Bowling.Setter.transform.position.y);

@@ -16,14 +16,14 @@ public class ResetScene : MonoBehaviour
     /// </summary>
     static public Vector3 pos;
     static public Quaternion rot;
+    static public bool stored;
 
 
     // Use this for initialization
     void Start()
     {
-        // On the very first load pos and rot still hold their default values, so keepPosition
-        // moves the rig to the origin.
-        if (keepPosition && CameraRig != null)
+        // On the very first load nothing is stored yet, so the rig stays where the scene has it.
+        if (keepPosition && CameraRig != null && stored)
         {
             CameraRig.transform.position = pos;
             CameraRig.transform.rotation = rot;
@@ -36,6 +36,7 @@ public class ResetScene : MonoBehaviour
         {
             pos = CameraRig.transform.position;
             rot = CameraRig.transform.rotation;
+            stored = true;
         }
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }

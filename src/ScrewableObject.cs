@@ -51,9 +51,10 @@ public class ScrewableObject : MonoBehaviour
                 // the current depth, expressed in degrees.
                 float angleMin = -(size + translation) * 360 / screwThread;
                 float angleMax = -translation * 360 / screwThread;
-                // Runs even when the snapped object has no tool component, so only tools may be
-                // snapped here.
-                tool.SetLimitsAngles(angleMin, angleMax);
+                if (tool != null)
+                {
+                    tool.SetLimitsAngles(angleMin, angleMax);
+                }
             }
             else if (tool != null && tool.GetInUse())
             {

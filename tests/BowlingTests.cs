@@ -163,6 +163,15 @@ public class BowlingTests
     }
 
     [Fact]
+    public void First_load_with_keepPosition_leaves_the_rig_where_the_scene_has_it()
+    {
+        ResetScene.stored = false;
+        Program.Load("Bowling");
+
+        Near(new Vector3(0, 0, -2), Bowling.Rig.transform.position);
+    }
+
+    [Fact]
     public void Reset_without_keepPosition_puts_the_rig_back_where_the_scene_has_it()
     {
         Program.Load("Bowling");

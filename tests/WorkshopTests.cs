@@ -34,6 +34,19 @@ public class WorkshopTests
     }
 
     [Fact]
+    public void An_object_without_a_tool_in_the_tool_zone_turns_nothing()
+    {
+        Program.Load("Workshop");
+        Program.Place(Workshop.Bolt, Workshop.HoleZone);
+        Program.Place(Workshop.Cube, Workshop.ToolZone);
+        Program.TakeOut(Workshop.Cube, Workshop.ToolZone);
+
+        PlaceWith(Workshop.Screwdriver);
+        Program.Turn(Workshop.Screwdriver, -1440);
+        Assert.Equal(1 - 0.005f, BoltY(), 5);
+    }
+
+    [Fact]
     public void Bolt_is_grabbed_only_at_the_top_and_taking_it_out_releases_the_tool()
     {
         Program.Load("Workshop");
