@@ -34,14 +34,15 @@ public class WorkshopTests
     }
 
     [Fact]
-    public void An_object_without_a_tool_in_the_tool_zone_turns_nothing()
+    public void A_snapped_object_that_is_no_tool_is_passed_over_for_the_next_tool()
     {
         Program.Load("Workshop");
         Program.Place(Workshop.Bolt, Workshop.HoleZone);
         Program.Place(Workshop.Cube, Workshop.ToolZone);
         Program.TakeOut(Workshop.Cube, Workshop.ToolZone);
 
-        PlaceWith(Workshop.Screwdriver);
+        Program.Place(Workshop.Screwdriver, Workshop.ToolZone);
+        Program.Hand(Workshop.Screwdriver).Grabbed();
         Program.Turn(Workshop.Screwdriver, -1440);
         Assert.Equal(1 - 0.005f, BoltY(), 5);
     }
